@@ -12,6 +12,7 @@ namespace enroll {
 
         public Final(string title) {
             _title = title;
+            base.Title = title;
             InitializeComponent();
         }
 
