@@ -1363,7 +1363,7 @@ namespace ControlCenter {
             // under the cursor.
             HitTestResult hitResult = VisualTreeHelper.HitTest(this, dropPoint);
 
-            if (hitResult.VisualHit != null) {
+            if (hitResult != null && hitResult.VisualHit != null) {
                 string id;
                 if (hitResult.VisualHit is Image) {
                     // An Image hit is inside a named parent container, and that parent's Name
@@ -1405,7 +1405,7 @@ namespace ControlCenter {
             // itself rather than its container.
             HitTestResult hitResult = VisualTreeHelper.HitTest(this, mouse);
 
-            if (hitResult.VisualHit != null) {
+            if (hitResult != null && hitResult.VisualHit != null) {
                 return (UIElement)hitResult.VisualHit;
             }
             return element;

@@ -220,6 +220,9 @@ namespace enroll {
                 }
 
                 bool canceled = false;
+                // The worker's own tally of the percentages it has reported, because _progress is
+                // only summed on the UI thread once queued reports are handled.
+                int reported = 0;
                 // Each pass prompts, blocks in WinBioEnrollCapture until a sample arrives or the
                 // session is canceled, then sorts the result. Rejected samples and requests for
                 // more data loop again, while cancel, success or any other code leave the loop.
@@ -242,7 +245,9 @@ namespace enroll {
                     } else if (hr == WINBIO_I_MORE_DATA) {
                         // Advances the bar by 30% of what remains: from 0 it adds 30, and from 30
                         // it adds 21.
-                        worker.ReportProgress((int)((100 - _progress) * 0.3), new ProgressState(4, InfraTools.GetString("processing")));
+                        int step = (int)((100 - reported) * 0.3);
+                        reported += step;
+                        worker.ReportProgress(step, new ProgressState(4, InfraTools.GetString("processing")));
                         Thread.Sleep(500);
                     } else {
                         break;
@@ -259,7 +264,7 @@ namespace enroll {
                 if (!canceled) {
                     // Reports whatever is left so the bar ends at 100 while the template is
                     // committed.
-                    worker.ReportProgress(100 - _progress, new ProgressState(4, InfraTools.GetString("commit")));
+                    worker.ReportProgress(100 - reported, new ProgressState(4, InfraTools.GetString("commit")));
                     WinBio.WINBIO_IDENTITY identity;
                     byte isNewTemplate;
                     hr = WinBio.WinBioEnrollCommit(mhSession, out identity, out isNewTemplate);
