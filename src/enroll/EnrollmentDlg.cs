@@ -47,8 +47,8 @@ namespace enroll {
         /// Reject detail of the latest capture, filled by WinBioEnrollCapture or CaptureCallback
         /// and read to choose the reject message.
         /// </summary>
-        private uint rd;
-        private int opstat;
+        private uint _rejectDetail;
+        private int _operationStatus;
         private BackgroundWorker _backgroundWorker;
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -228,13 +228,13 @@ namespace enroll {
                 // more data loop again, while cancel, success or any other code leave the loop.
                 while (true) {
                     worker.ReportProgress(0, new ProgressState(1, _areaSensor ? InfraTools.GetString("put") : InfraTools.GetString("swipe")));
-                    hr = WinBio.WinBioEnrollCapture(mhSession, out rd);
+                    hr = WinBio.WinBioEnrollCapture(mhSession, out _rejectDetail);
                     worker.ReportProgress(0, new ProgressState(2, InfraTools.GetString("processing")));
                     if (hr == WINBIO_E_BAD_CAPTURE) {
                         // Only an area sensor with reject detail 11 shows the lift hint, held for
                         // 2.5 seconds instead of 0.5 so the user can read it.
-                        bool liftFinger = _areaSensor && rd == 11u;
-                        worker.ReportProgress(0, new ProgressState(liftFinger ? 11 : 3, RejectDetailToEventId(rd)));
+                        bool liftFinger = _areaSensor && _rejectDetail == 11u;
+                        worker.ReportProgress(0, new ProgressState(liftFinger ? 11 : 3, RejectDetailToEventId(_rejectDetail)));
                         Thread.Sleep(liftFinger ? 2500 : 500);
                     } else if (hr == BAD_SWIPE) {
                         worker.ReportProgress(0, new ProgressState(3, InfraTools.GetString("badswipe")));
@@ -294,8 +294,8 @@ namespace enroll {
         /// returns 0.
         /// </summary>
         public int CaptureCallback([In] IntPtr EnrollCallbackContext, int OperationStatus, uint RejectDetail) {
-            rd = RejectDetail;
-            opstat = OperationStatus;
+            _rejectDetail = RejectDetail;
+            _operationStatus = OperationStatus;
             return 0;
         }
 
