@@ -177,7 +177,7 @@ namespace enroll {
         /// Turns a capture's reject detail into a localized message; codes without a case,
         /// including 0, get the skewed-finger text.
         /// </summary>
-        private string RejectDetailToEventId(ulong rejectDetail) {
+        private string RejectDetailToMessage(ulong rejectDetail) {
             switch (rejectDetail) {
             case 1:
                 return InfraTools.GetString("Toohigh");
@@ -234,7 +234,7 @@ namespace enroll {
                         // Only an area sensor with reject detail 11 shows the lift hint, held for
                         // 2.5 seconds instead of 0.5 so the user can read it.
                         bool liftFinger = _areaSensor && _rejectDetail == 11u;
-                        worker.ReportProgress(0, new ProgressState(liftFinger ? 11 : 3, RejectDetailToEventId(_rejectDetail)));
+                        worker.ReportProgress(0, new ProgressState(liftFinger ? 11 : 3, RejectDetailToMessage(_rejectDetail)));
                         Thread.Sleep(liftFinger ? 2500 : 500);
                     } else if (hr == BAD_SWIPE) {
                         worker.ReportProgress(0, new ProgressState(3, InfraTools.GetString("badswipe")));
