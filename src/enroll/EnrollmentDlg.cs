@@ -212,7 +212,7 @@ namespace enroll {
                 // system text and the code.
                 if (hr != 0u) {
                     if (hr == E_ACCESSDENIED) {
-                        MessageBox.Show(string.Format(InfraTools.GetString("BioDisPol"), new object[0]));
+                        MessageBox.Show(InfraTools.GetString("BioDisPol"));
                     } else {
                         MessageBox.Show(string.Format(InfraTools.GetString("BioDisPol2"), _unitId, WinBio.FormatMessage(hr), hr));
                     }
