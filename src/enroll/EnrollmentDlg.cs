@@ -131,7 +131,7 @@ namespace enroll {
         /// the lift-finger hint. Any unlisted state gets the same icon as state 1 on a swipe
         /// sensor.
         /// </summary>
-        private void ProgressToIcon(int progress) {
+        private void ProgressToIcon(int state) {
             _feedback0.Visibility = Visibility.Hidden;
             _feedback0b.Visibility = Visibility.Hidden;
             _feedback1.Visibility = Visibility.Hidden;
@@ -141,7 +141,7 @@ namespace enroll {
             _feedback5.Visibility = Visibility.Hidden;
             _feedback6.Visibility = Visibility.Hidden;
             _feedback11.Visibility = Visibility.Hidden;
-            switch (progress) {
+            switch (state) {
             case 0:
                 _feedback5.Visibility = Visibility.Visible;
                 break;
